@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using GeoAPI.Coordinates;
-using GeoAPI.Indexing;
 using SandMap.Tools;
 using SandMap;
 using SandMap.Layers;
@@ -558,16 +557,15 @@ namespace ALNETEC.GIS.EX
 
             while (!isIn)
             {
-                // Each pass doubles the divisions. Grid indices run from 1 to fenshu/2 - 1, so
-                // only the lower-left quarter of the box is searched. For x 100..110: fenshu 4
-                // tries x = 102.5; fenshu 8 tries 101.25, 102.5 and 103.75. Each row is scanned
-                // left to right, starting from the lowest row.
+                // Each pass doubles the divisions. Grid indices run from 1 to fenshu - 1, so the
+                // whole box is searched. For x 100..110: fenshu 4 tries x = 102.5, 105 and 107.5.
+                // Each row is scanned left to right, starting from the lowest row.
                 fenshu *= 2;
                 float xl = (x2 - x1) / fenshu;
                 float yl = (y2 - y1) / fenshu;
-                for (int i = 1; i < fenshu / 2; i++)
+                for (int i = 1; i < fenshu; i++)
                 {
-                    for (int j = 1; j < fenshu / 2; j++)
+                    for (int j = 1; j < fenshu; j++)
                     {
                         float xxxx = j * xl + x1;
                         float yyyy = i * yl + y1;
