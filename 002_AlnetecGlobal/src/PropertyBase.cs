@@ -88,6 +88,15 @@ namespace Alnetec.Global
         }
 
         /// <summary>
+        /// GetEvents
+        /// </summary>
+        /// <returns>EventDescriptorCollection</returns>
+        public EventDescriptorCollection GetEvents()
+        {
+            return TypeDescriptor.GetEvents(this, true);
+        }
+
+        /// <summary>
         /// GetProperties
         /// </summary>
         /// <param name="attributes"></param>
