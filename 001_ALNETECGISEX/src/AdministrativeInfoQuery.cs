@@ -165,7 +165,7 @@ namespace ALNETEC.GIS.EX
 
 
             SandMap.Utilities.IGeoFactoryProvider gf = SandMap.Utilities.SandMapServiceProvider.GeoFactoryProvider;
-            IFeatureSnapper snapper = new FeatureSnapper(gf.DefaultGeometryFactory, null) as IFeatureSnapper;
+            IFeatureSnapper snapper = new FeatureSnapper(gf.DefaultGeometryFactory, null);
             List<IFeatureLayer> layers = new List<IFeatureLayer>();
             layers.Add(provinceLayer);
             // Snaps the point against province shapes and returns the name of the first hit. A
@@ -183,7 +183,7 @@ namespace ALNETEC.GIS.EX
                 {
                     // Reads the "name" attribute regardless of case. A missing attribute throws
                     // here.
-                    return ((object)feature.GetIgnoreCase("name")).ToString();
+                    return feature.GetIgnoreCase("name").ToString();
                 }
             }
             return string.Empty;
@@ -208,7 +208,7 @@ namespace ALNETEC.GIS.EX
                 cityLayer = new GeometryLayer(shapeFileprovider, false);
             }
             SandMap.Utilities.IGeoFactoryProvider gf = SandMap.Utilities.SandMapServiceProvider.GeoFactoryProvider;
-            IFeatureSnapper snapper = new FeatureSnapper(gf.DefaultGeometryFactory, null) as IFeatureSnapper;
+            IFeatureSnapper snapper = new FeatureSnapper(gf.DefaultGeometryFactory, null);
             List<IFeatureLayer> layers = new List<IFeatureLayer>();
             layers.Add(cityLayer);
             IEnumerable<SnapResult> snapResults = snapper.SnapPoint(new SandMap.Rendering2D.Point2D(lon, lat), layers);
@@ -220,7 +220,7 @@ namespace ALNETEC.GIS.EX
                 IFeature feature = featureLayer.Features.First(f => f.ID == snapresult.featureID);
                 if (feature != null)
                 {
-                    return ((object)feature.GetIgnoreCase("name")).ToString();
+                    return feature.GetIgnoreCase("name").ToString();
                 }
             }
             return string.Empty;
@@ -244,7 +244,7 @@ namespace ALNETEC.GIS.EX
                 countryLayer = new GeometryLayer(shapeFileprovider, false);
             }
             SandMap.Utilities.IGeoFactoryProvider gf = SandMap.Utilities.SandMapServiceProvider.GeoFactoryProvider;
-            IFeatureSnapper snapper = new FeatureSnapper(gf.DefaultGeometryFactory, null) as IFeatureSnapper;
+            IFeatureSnapper snapper = new FeatureSnapper(gf.DefaultGeometryFactory, null);
             List<IFeatureLayer> layers = new List<IFeatureLayer>();
             layers.Add(countryLayer);
             IEnumerable<SnapResult> snapResults = snapper.SnapPoint(new SandMap.Rendering2D.Point2D(lon, lat), layers);
@@ -256,7 +256,7 @@ namespace ALNETEC.GIS.EX
                 IFeature feature = featureLayer.Features.First(f => f.ID == snapresult.featureID);
                 if (feature != null)
                 {
-                    return ((object)feature.GetIgnoreCase("name")).ToString();
+                    return feature.GetIgnoreCase("name").ToString();
                 }
             }
             return string.Empty;
@@ -280,7 +280,7 @@ namespace ALNETEC.GIS.EX
                 townLayer = new GeometryLayer(shapeFileprovider, false);
             }
             SandMap.Utilities.IGeoFactoryProvider gf = SandMap.Utilities.SandMapServiceProvider.GeoFactoryProvider;
-            IFeatureSnapper snapper = new FeatureSnapper(gf.DefaultGeometryFactory, null) as IFeatureSnapper;
+            IFeatureSnapper snapper = new FeatureSnapper(gf.DefaultGeometryFactory, null);
             List<IFeatureLayer> layers = new List<IFeatureLayer>();
             layers.Add(townLayer);
             IEnumerable<SnapResult> snapResults = snapper.SnapPoint(new SandMap.Rendering2D.Point2D(lon, lat), layers);
@@ -292,7 +292,7 @@ namespace ALNETEC.GIS.EX
                 IFeature feature = featureLayer.Features.First(f => f.ID == snapresult.featureID);
                 if (feature != null)
                 {
-                    return ((object)feature.GetIgnoreCase("name")).ToString(); ;
+                    return feature.GetIgnoreCase("name").ToString();
                 }
             }
             return string.Empty;
@@ -324,7 +324,7 @@ namespace ALNETEC.GIS.EX
             }
 
             SandMap.Utilities.IGeoFactoryProvider gf = SandMap.Utilities.SandMapServiceProvider.GeoFactoryProvider;
-            IFeatureSnapper snapper = new FeatureSnapper(gf.DefaultGeometryFactory, null) as IFeatureSnapper;
+            IFeatureSnapper snapper = new FeatureSnapper(gf.DefaultGeometryFactory, null);
             List<IFeatureLayer> layers = new List<IFeatureLayer>();
             layers.Add(provinceLayer);
             List<SandMap.Rendering2D.Point2D> penweidian = new List<SandMap.Rendering2D.Point2D>();
@@ -356,12 +356,12 @@ namespace ALNETEC.GIS.EX
                     IFeature feature = featureLayer.Features.First(f => f.ID == snapresult.featureID);
                     if (feature != null)
                     {
-                        feashu.Add(((object)feature.GetIgnoreCase("name")).ToString());
+                        feashu.Add(feature.GetIgnoreCase("name").ToString());
                     }
                 }
 
 
-                return feashu; ;
+                return feashu;
             }
             return new List<string>();
 
@@ -391,7 +391,7 @@ namespace ALNETEC.GIS.EX
             }
 
             SandMap.Utilities.IGeoFactoryProvider gf = SandMap.Utilities.SandMapServiceProvider.GeoFactoryProvider;
-            IFeatureSnapper snapper = new FeatureSnapper(gf.DefaultGeometryFactory, null) as IFeatureSnapper;
+            IFeatureSnapper snapper = new FeatureSnapper(gf.DefaultGeometryFactory, null);
             List<IFeatureLayer> layers = new List<IFeatureLayer>();
             layers.Add(cityLayer);
 
@@ -420,7 +420,7 @@ namespace ALNETEC.GIS.EX
                         // whole list.
                         try
                         {
-                            feashu.Add(((object)feature.GetIgnoreCase("name")).ToString());
+                            feashu.Add(feature.GetIgnoreCase("name").ToString());
                         }
                         catch (Exception ex)
                         { }
@@ -428,7 +428,7 @@ namespace ALNETEC.GIS.EX
                 }
 
 
-                return feashu; ;
+                return feashu;
             }
             return new List<string>();
 
@@ -458,7 +458,7 @@ namespace ALNETEC.GIS.EX
             }
 
             SandMap.Utilities.IGeoFactoryProvider gf = SandMap.Utilities.SandMapServiceProvider.GeoFactoryProvider;
-            IFeatureSnapper snapper = new FeatureSnapper(gf.DefaultGeometryFactory, null) as IFeatureSnapper;
+            IFeatureSnapper snapper = new FeatureSnapper(gf.DefaultGeometryFactory, null);
             List<IFeatureLayer> layers = new List<IFeatureLayer>();
             layers.Add(countryLayer);
             List<SandMap.Rendering2D.Point2D> penweidian = new List<SandMap.Rendering2D.Point2D>();
@@ -485,7 +485,7 @@ namespace ALNETEC.GIS.EX
                     {
                         try
                         {
-                            feashu.Add(((object)feature.GetIgnoreCase("name")).ToString());
+                            feashu.Add(feature.GetIgnoreCase("name").ToString());
                         }
                         catch (Exception ex)
                         { }
@@ -642,7 +642,7 @@ namespace ALNETEC.GIS.EX
             }
 
             SandMap.Utilities.IGeoFactoryProvider gf = SandMap.Utilities.SandMapServiceProvider.GeoFactoryProvider;
-            IFeatureSnapper snapper = new FeatureSnapper(gf.DefaultGeometryFactory, null) as IFeatureSnapper;
+            IFeatureSnapper snapper = new FeatureSnapper(gf.DefaultGeometryFactory, null);
             List<IFeatureLayer> layers = new List<IFeatureLayer>();
             layers.Add(townLayer);
 
@@ -665,7 +665,7 @@ namespace ALNETEC.GIS.EX
                     IFeature feature = featureLayer.Features.First(f => f.ID == snapresult.featureID);
                     if (feature != null)
                     {
-                        feashu.Add(((object)feature.GetIgnoreCase("name")).ToString());
+                        feashu.Add(feature.GetIgnoreCase("name").ToString());
                     }
                 }
 
@@ -687,7 +687,7 @@ namespace ALNETEC.GIS.EX
             readJinxihuaFileLater(filename);
 
             SandMap.Utilities.IGeoFactoryProvider gf = SandMap.Utilities.SandMapServiceProvider.GeoFactoryProvider;
-            IFeatureSnapper snapper = new FeatureSnapper(gf.DefaultGeometryFactory, null) as IFeatureSnapper;
+            IFeatureSnapper snapper = new FeatureSnapper(gf.DefaultGeometryFactory, null);
             List<IFeatureLayer> layers = new List<IFeatureLayer>();
             layers.Add(townLayer);
 
