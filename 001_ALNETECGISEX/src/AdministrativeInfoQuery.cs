@@ -686,11 +686,6 @@ namespace ALNETEC.GIS.EX
             // rows cached from the first file.
             readJinxihuaFileLater(filename);
 
-            SandMap.Utilities.IGeoFactoryProvider gf = SandMap.Utilities.SandMapServiceProvider.GeoFactoryProvider;
-            IFeatureSnapper snapper = new FeatureSnapper(gf.DefaultGeometryFactory, null);
-            List<IFeatureLayer> layers = new List<IFeatureLayer>();
-            layers.Add(townLayer);
-
             List<string> feashu = new List<string>();
             for (int i = 0; i < jinxihuaXinZhengListForSwan.Count; i++)
             {
