@@ -327,25 +327,25 @@ namespace ALNETEC.GIS.EX
             IFeatureSnapper snapper = new FeatureSnapper(gf.DefaultGeometryFactory, null);
             List<IFeatureLayer> layers = new List<IFeatureLayer>();
             layers.Add(provinceLayer);
-            List<SandMap.Rendering2D.Point2D> penweidian = new List<SandMap.Rendering2D.Point2D>();
+            List<SandMap.Rendering2D.Point2D> regionPoints = new List<SandMap.Rendering2D.Point2D>();
             // Copies the region into snapper points. An empty region throws at the index below.
             for (int i = 0; i < region.Count(); i++)
             {
-                penweidian.Add(new SandMap.Rendering2D.Point2D(region[i].X, region[i].Y));
+                regionPoints.Add(new SandMap.Rendering2D.Point2D(region[i].X, region[i].Y));
             }
             // Closes the ring by repeating the first vertex, so the strip sent to the snapper also
             // covers the last edge back to the start.
-            if (penweidian[0] != penweidian[penweidian.Count - 1])
+            if (regionPoints[0] != regionPoints[regionPoints.Count - 1])
             {
-                penweidian.Add(new SandMap.Rendering2D.Point2D(region[0].X, region[0].Y));
+                regionPoints.Add(new SandMap.Rendering2D.Point2D(region[0].X, region[0].Y));
             }
             // Every province the closed outline touches is returned. If the snapper reports one
             // feature more than once, its name appears more than once.
-            IEnumerable<SnapResult> snapResults = snapper.SnapLineStrip(penweidian, layers);
+            IEnumerable<SnapResult> snapResults = snapper.SnapLineStrip(regionPoints, layers);
 
             if (snapResults.Count() != 0)
             {
-                List<string> feashu = new List<string>();
+                List<string> names = new List<string>();
                 // snapResults is re-enumerated by Count and ElementAt on every pass, so a lazy
                 // result sequence may rerun the query each time.
                 for (int i = 0; i < snapResults.Count(); i++)
@@ -356,12 +356,12 @@ namespace ALNETEC.GIS.EX
                     IFeature feature = featureLayer.Features.First(f => f.ID == snapresult.featureID);
                     if (feature != null)
                     {
-                        feashu.Add(feature.GetIgnoreCase("name").ToString());
+                        names.Add(feature.GetIgnoreCase("name").ToString());
                     }
                 }
 
 
-                return feashu;
+                return names;
             }
             return new List<string>();
 
@@ -395,19 +395,19 @@ namespace ALNETEC.GIS.EX
             List<IFeatureLayer> layers = new List<IFeatureLayer>();
             layers.Add(cityLayer);
 
-            List<SandMap.Rendering2D.Point2D> penweidian = new List<SandMap.Rendering2D.Point2D>();
+            List<SandMap.Rendering2D.Point2D> regionPoints = new List<SandMap.Rendering2D.Point2D>();
             for (int i = 0; i < region.Count(); i++)
             {
-                penweidian.Add(new SandMap.Rendering2D.Point2D(region[i].X, region[i].Y));
+                regionPoints.Add(new SandMap.Rendering2D.Point2D(region[i].X, region[i].Y));
             }
-            if (penweidian[0] != penweidian[penweidian.Count - 1])
+            if (regionPoints[0] != regionPoints[regionPoints.Count - 1])
             {
-                penweidian.Add(new SandMap.Rendering2D.Point2D(region[0].X, region[0].Y));
+                regionPoints.Add(new SandMap.Rendering2D.Point2D(region[0].X, region[0].Y));
             }
-            IEnumerable<SnapResult> snapResults = snapper.SnapLineStrip(penweidian, layers);
+            IEnumerable<SnapResult> snapResults = snapper.SnapLineStrip(regionPoints, layers);
             if (snapResults.Count() != 0)
             {
-                List<string> feashu = new List<string>();
+                List<string> names = new List<string>();
                 for (int i = 0; i < snapResults.Count(); i++)
                 {
                     SnapResult snapresult = snapResults.ElementAt(i);
@@ -420,7 +420,7 @@ namespace ALNETEC.GIS.EX
                         // whole list.
                         try
                         {
-                            feashu.Add(feature.GetIgnoreCase("name").ToString());
+                            names.Add(feature.GetIgnoreCase("name").ToString());
                         }
                         catch (Exception ex)
                         { }
@@ -428,7 +428,7 @@ namespace ALNETEC.GIS.EX
                 }
 
 
-                return feashu;
+                return names;
             }
             return new List<string>();
 
@@ -461,20 +461,20 @@ namespace ALNETEC.GIS.EX
             IFeatureSnapper snapper = new FeatureSnapper(gf.DefaultGeometryFactory, null);
             List<IFeatureLayer> layers = new List<IFeatureLayer>();
             layers.Add(countryLayer);
-            List<SandMap.Rendering2D.Point2D> penweidian = new List<SandMap.Rendering2D.Point2D>();
+            List<SandMap.Rendering2D.Point2D> regionPoints = new List<SandMap.Rendering2D.Point2D>();
             for (int i = 0; i < region.Count(); i++)
             {
-                penweidian.Add(new SandMap.Rendering2D.Point2D(region[i].X, region[i].Y));
+                regionPoints.Add(new SandMap.Rendering2D.Point2D(region[i].X, region[i].Y));
             }
             // Same ring closure as in the province query.
-            if (penweidian[0] != penweidian[penweidian.Count - 1])
+            if (regionPoints[0] != regionPoints[regionPoints.Count - 1])
             {
-                penweidian.Add(new SandMap.Rendering2D.Point2D(region[0].X, region[0].Y));
+                regionPoints.Add(new SandMap.Rendering2D.Point2D(region[0].X, region[0].Y));
             }
-            IEnumerable<SnapResult> snapResults = snapper.SnapLineStrip(penweidian, layers);
+            IEnumerable<SnapResult> snapResults = snapper.SnapLineStrip(regionPoints, layers);
             if (snapResults.Count() != 0)
             {
-                List<string> feashu = new List<string>();
+                List<string> names = new List<string>();
                 for (int i = 0; i < snapResults.Count(); i++)
                 {
                     SnapResult snapresult = snapResults.ElementAt(i);
@@ -485,7 +485,7 @@ namespace ALNETEC.GIS.EX
                     {
                         try
                         {
-                            feashu.Add(feature.GetIgnoreCase("name").ToString());
+                            names.Add(feature.GetIgnoreCase("name").ToString());
                         }
                         catch (Exception ex)
                         { }
@@ -493,7 +493,7 @@ namespace ALNETEC.GIS.EX
                 }
 
 
-                return feashu;
+                return names;
             }
             return new List<string>();
          }
@@ -544,14 +544,14 @@ namespace ALNETEC.GIS.EX
 
             bool isIn = false;
             int fenshu = 2;
-            // Example: x from 100 to 110 gives xx = 105, the box centre.
-            float xx = x1 + (x2 - x1) / fenshu;
-            float yy = y1 + (y2 - y1) / fenshu;
-            isIn = isPointInRegion(points, xx, yy);
+            // Example: x from 100 to 110 gives midX = 105, the box centre.
+            float midX = x1 + (x2 - x1) / fenshu;
+            float midY = y1 + (y2 - y1) / fenshu;
+            isIn = isPointInRegion(points, midX, midY);
             if (isIn)
             {
-                lon = xx;
-                lat = yy;  
+                lon = midX;
+                lat = midY;  
                 return;
             }
 
@@ -561,20 +561,20 @@ namespace ALNETEC.GIS.EX
                 // whole box is searched. For x 100..110: fenshu 4 tries x = 102.5, 105 and 107.5.
                 // Each row is scanned left to right, starting from the lowest row.
                 fenshu *= 2;
-                float xl = (x2 - x1) / fenshu;
-                float yl = (y2 - y1) / fenshu;
+                float stepX = (x2 - x1) / fenshu;
+                float stepY = (y2 - y1) / fenshu;
                 for (int i = 1; i < fenshu; i++)
                 {
                     for (int j = 1; j < fenshu; j++)
                     {
-                        float xxxx = j * xl + x1;
-                        float yyyy = i * yl + y1;
-                        isIn = isPointInRegion(points, xxxx, yyyy);
+                        float gridX = j * stepX + x1;
+                        float gridY = i * stepY + y1;
+                        isIn = isPointInRegion(points, gridX, gridY);
 
                         if (isIn)
                         {
-                            lon = xxxx;
-                            lat = yyyy;
+                            lon = gridX;
+                            lat = gridY;
                             return;
                         }
                     }
@@ -636,8 +636,8 @@ namespace ALNETEC.GIS.EX
 
             if (townLayer == null)
             {
-                string filanme = System.AppDomain.CurrentDomain.BaseDirectory + @"Addins\basemap\basemapdata\" + townShpFilePath;
-                readJinxihuaFileLater(filanme);
+                string filename = System.AppDomain.CurrentDomain.BaseDirectory + @"Addins\basemap\basemapdata\" + townShpFilePath;
+                readJinxihuaFileLater(filename);
                
             }
 
@@ -648,15 +648,15 @@ namespace ALNETEC.GIS.EX
 
             // Unlike the other region queries, the outline is passed as given and not closed, so
             // the edge back to the first vertex is only checked if the caller repeats that vertex.
-            List<SandMap.Rendering2D.Point2D> penweidian = new List<SandMap.Rendering2D.Point2D>();
+            List<SandMap.Rendering2D.Point2D> regionPoints = new List<SandMap.Rendering2D.Point2D>();
             for (int i = 0; i < region.Count(); i++)
             {
-                penweidian.Add(new SandMap.Rendering2D.Point2D(region[i].X, region[i].Y));
+                regionPoints.Add(new SandMap.Rendering2D.Point2D(region[i].X, region[i].Y));
             }
-            IEnumerable<SnapResult> snapResults = snapper.SnapLineStrip(penweidian, layers);
+            IEnumerable<SnapResult> snapResults = snapper.SnapLineStrip(regionPoints, layers);
             if (snapResults.Count() != 0)
             {
-                List<string> feashu = new List<string>();
+                List<string> names = new List<string>();
                 for (int i = 0; i < snapResults.Count(); i++)
                 {
                     SnapResult snapresult = snapResults.ElementAt(i);
@@ -665,12 +665,12 @@ namespace ALNETEC.GIS.EX
                     IFeature feature = featureLayer.Features.First(f => f.ID == snapresult.featureID);
                     if (feature != null)
                     {
-                        feashu.Add(feature.GetIgnoreCase("name").ToString());
+                        names.Add(feature.GetIgnoreCase("name").ToString());
                     }
                 }
 
 
-                return feashu;
+                return names;
             }
             return new List<string>();
         }
@@ -686,7 +686,7 @@ namespace ALNETEC.GIS.EX
             // rows cached from the first file.
             readJinxihuaFileLater(filename);
 
-            List<string> feashu = new List<string>();
+            List<string> names = new List<string>();
             for (int i = 0; i < jinxihuaXinZhengListForSwan.Count; i++)
             {
                 float x = ((jinxihuaXinZhengPoint)jinxihuaXinZhengListForSwan[i]).lon;
@@ -696,11 +696,11 @@ namespace ALNETEC.GIS.EX
                 // polygon is built only for those rows.
                 if (((jinxihuaXinZhengPoint)jinxihuaXinZhengListForSwan[i]).level == 4 && isPointInRegion(region, x,y))
                 {
-                    feashu.Add(name);
+                    names.Add(name);
                 }
             }
 
-            return feashu;
+            return names;
  
         }
     }
