@@ -11,7 +11,7 @@ namespace Alnetec.Global
     {
         private PropertyDescriptor basePropertyDescriptor;
         private string localizedName;
-        private string localizeDescription;
+        private string localizedDescription;
         private string localizedCategory;
 
         public GlobalizedPropertyDescriptor(PropertyDescriptor basepd)
@@ -129,8 +129,8 @@ namespace Alnetec.Global
                 if (string.IsNullOrEmpty(name))          //display base Description
                     name = this.basePropertyDescriptor.Description;
 
-                this.localizeDescription = ResourceService.GetString(name, false);
-                return this.localizeDescription ?? name;
+                this.localizedDescription = ResourceService.GetString(name, false);
+                return this.localizedDescription ?? name;
             }
         }
 

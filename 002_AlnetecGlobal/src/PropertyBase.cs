@@ -107,14 +107,14 @@ namespace Alnetec.Global
             // attributes are passed, and GetProperties() shares it.
             if(globalizedProperties == null)
             {
-                PropertyDescriptorCollection orginalProps = TypeDescriptor.GetProperties(this, attributes, true);
+                PropertyDescriptorCollection originalProps = TypeDescriptor.GetProperties(this, attributes, true);
 
                 globalizedProperties = new PropertyDescriptorCollection(null);
-                foreach(PropertyDescriptor orginalProp in orginalProps)
+                foreach(PropertyDescriptor originalProp in originalProps)
                 {
                     // Every reflected descriptor is wrapped, so a property grid sees only
                     // GlobalizedPropertyDescriptor instances.
-                    globalizedProperties.Add(new GlobalizedPropertyDescriptor(orginalProp));
+                    globalizedProperties.Add(new GlobalizedPropertyDescriptor(originalProp));
                 }
             }
             return globalizedProperties;
@@ -128,12 +128,12 @@ namespace Alnetec.Global
         {
             if(globalizedProperties == null)
             {
-                PropertyDescriptorCollection orginalProps = TypeDescriptor.GetProperties(this, true);
+                PropertyDescriptorCollection originalProps = TypeDescriptor.GetProperties(this, true);
 
                 globalizedProperties = new PropertyDescriptorCollection(null);
-                foreach(PropertyDescriptor orginalProp in orginalProps)
+                foreach(PropertyDescriptor originalProp in originalProps)
                 {
-                    globalizedProperties.Add(new GlobalizedPropertyDescriptor(orginalProp));
+                    globalizedProperties.Add(new GlobalizedPropertyDescriptor(originalProp));
                 }
             }
             return globalizedProperties;
