@@ -1,5 +1,5 @@
 // Does the host program's part for AdministrativeInfoQuery: the sample basemap lies beside the exe
-// under Addins/basemap/basemapdata/, and the arguments pick the job.
+// under Addins/basemap/basemapdata/, and the arguments pick the query.
 using System;
 using System.Drawing;
 using System.Globalization;
