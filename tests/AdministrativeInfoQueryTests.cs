@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.IO;
 using System.Reflection;
 using ALNETEC.GIS.EX;
 using Xunit;
@@ -84,11 +83,14 @@ public class AdministrativeInfoQueryTests
     }
 
     [Fact]
-    public void PointFileGivesItsLevelFourNamesInsideTheRegionAndIsReadOnce()
+    public void PointFileGivesItsLevelFourNamesInsideTheRegionAndIsReadOncePerCity()
     {
         Assert.Equal(new[] { "清源镇", "徐沟镇" }, AdministrativeInfoQuery.getTownsOfPointSet(square, "太原市"));
-        string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Addins", "basemap", "basemapdata", "精细化");
-        Assert.Equal("", AdministrativeInfoQuery.readJinxihuaFileLater(Path.Combine(dir, "太原市.txt")));
-        Assert.Null(AdministrativeInfoQuery.readJinxihuaFileLater(Path.Combine(dir, "missing.txt")));
+        PointF[] zhengding = { new PointF(114.8f, 38.3f), new PointF(115.2f, 38.3f), new PointF(115.2f, 38.7f), new PointF(114.8f, 38.7f), new PointF(114.8f, 38.3f) };
+        Assert.Equal(new[] { "正定镇" }, AdministrativeInfoQuery.getTownsOfPointSet(zhengding, "石家庄市"));
+        string dir = AppDomain.CurrentDomain.BaseDirectory + @"Addins\basemap\basemapdata\精细化\";
+        Assert.Equal("", AdministrativeInfoQuery.readJinxihuaFileLater(dir + "石家庄市.txt"));
+        Assert.Empty(AdministrativeInfoQuery.getTownsOfPointSet(zhengding, "保定市"));
+        Assert.Null(AdministrativeInfoQuery.readJinxihuaFileLater(dir + "missing.txt"));
     }
 }

@@ -86,10 +86,11 @@ namespace ALNETEC.GIS.EX
         static GeometryLayer townLayer = null;
 
         /// <summary>
-        /// Holds jinxihuaXinZhengPoint rows. It is filled once and never cleared, so whichever file
-        /// loads it first stays in use for every later call.
+        /// Holds the jinxihuaXinZhengPoint rows of the file named by jinxihuaFileName. It is
+        /// cleared and read again when another file is asked for.
         /// </summary>
         static ArrayList jinxihuaXinZhengListForSwan = new ArrayList();
+        static string jinxihuaFileName = null;
         #endregion
         /// <summary>
         /// 打开晋西化数据
@@ -98,11 +99,12 @@ namespace ALNETEC.GIS.EX
         /// <returns></returns>
         public static string readJinxihuaFileLater(string filename)
         {
-            // Returns null for a missing file without touching the cached list.
+            // An empty string means this file's rows are already cached, so it is not read again.
+            if (jinxihuaXinZhengListForSwan.Count > 0 && filename == jinxihuaFileName) return ("");
+            jinxihuaXinZhengListForSwan.Clear();
+            jinxihuaFileName = filename;
+            // Returns null for a missing file, leaving no rows cached.
             if(!File.Exists(filename)) return null;
-            // An empty string means rows are already cached. In that case the file is not read,
-            // even if it differs from the one cached.
-            if (jinxihuaXinZhengListForSwan.Count > 0) return ("");
             StreamReader reader=null;
             try
             {
@@ -138,6 +140,10 @@ namespace ALNETEC.GIS.EX
             }
             catch (Exception exception)
             {
+            }
+            finally
+            {
+                reader.Close();
             }
             // Returns null both after a fresh read and after a read that stopped early, so callers
             // cannot tell these apart from a missing file.
@@ -682,8 +688,7 @@ namespace ALNETEC.GIS.EX
         public static List<string> getTownsOfPointSet(PointF[] region,string currentsetCity)
         {
             string filename = System.AppDomain.CurrentDomain.BaseDirectory + @"Addins\basemap\basemapdata\精细化\" + currentsetCity + ".txt";
-            // Only the first successful load counts. Later calls with another city name reuse the
-            // rows cached from the first file.
+            // The rows stay cached until another city's file is asked for.
             readJinxihuaFileLater(filename);
 
             List<string> names = new List<string>();
