@@ -15,6 +15,8 @@ public class GlobalTests
 
         [GlobalizedProperty("Test.NoSuchKey")]
         public int Elevation { get; set; }
+
+        public string Remark;
     }
 
     static GlobalTests()
@@ -69,6 +71,10 @@ public class GlobalTests
     public void ParseTakesResourcesCustomTagsAndProviders()
     {
         Assert.Equal("站点 53772 9:00", StringParser.Parse("${res:Example.Station} ${StationName} ${Time}", new StringTagPair("Time", "9:00")));
+        // A member that holds null answers with an empty text.
+        IStringTagProvider unset = new PropertyObjectTagProvider(new Settings());
+        Assert.Equal("", unset.ProvideString("StationName", null));
+        Assert.Equal("", unset.ProvideString("Remark", null));
     }
 
     [Fact]

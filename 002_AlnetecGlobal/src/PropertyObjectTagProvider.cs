@@ -18,15 +18,15 @@ namespace Alnetec.Global
 		
 		/// <summary>
 		/// Looks up a public instance property first, then a public field, by case-sensitive name.
-		/// It returns null when neither matches.
+		/// It returns null when neither matches, and an empty text for a member that holds null.
 		/// </summary>
 		public string ProvideString(string tag, StringTagPair[] customTags)
 		{
 			Type type=obj.GetType();
 			PropertyInfo pinfo=type.GetProperty(tag);
-			if(pinfo!=null)return pinfo.GetValue(obj,null).ToString();
+			if(pinfo!=null)return Convert.ToString(pinfo.GetValue(obj,null));
 			FieldInfo finfo=type.GetField(tag);
-			if(finfo!=null)return finfo.GetValue(obj).ToString();
+			if(finfo!=null)return Convert.ToString(finfo.GetValue(obj));
 			return null;
 		}
 	}
