@@ -54,6 +54,14 @@ public class GlobalTests
         Assert.Equal("雪", combo.Items[1]);
         Assert.Equal("雨", leaf.Text);
         Assert.Equal("今天", today.Text);
+
+        // A later culture change is taken up by calling it again.
+        CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
+        GlobalUtil.UpdateText(form);
+        Assert.Equal("Station settings", form.Text);
+        Assert.Equal("Snow", combo.Items[1]);
+        Assert.Equal("Rain", leaf.Text);
+        Assert.Equal("Today", today.Text);
     }
 
     [Fact]
