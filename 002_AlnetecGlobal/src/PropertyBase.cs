@@ -103,21 +103,18 @@ namespace Alnetec.Global
         /// <returns>PropertyDescriptorCollection</returns>
         public PropertyDescriptorCollection GetProperties(Attribute[] attributes)
         {
-            // The first call builds the cache. Later calls return that same collection whatever
-            // attributes are passed, and GetProperties() shares it.
-            if(globalizedProperties == null)
-            {
-                PropertyDescriptorCollection originalProps = TypeDescriptor.GetProperties(this, attributes, true);
+            // Each call builds the collection for the attributes passed; only GetProperties()
+            // keeps its unfiltered collection.
+            PropertyDescriptorCollection originalProps = TypeDescriptor.GetProperties(this, attributes, true);
 
-                globalizedProperties = new PropertyDescriptorCollection(null);
-                foreach(PropertyDescriptor originalProp in originalProps)
-                {
-                    // Every reflected descriptor is wrapped, so a property grid sees only
-                    // GlobalizedPropertyDescriptor instances.
-                    globalizedProperties.Add(new GlobalizedPropertyDescriptor(originalProp));
-                }
+            PropertyDescriptorCollection properties = new PropertyDescriptorCollection(null);
+            foreach(PropertyDescriptor originalProp in originalProps)
+            {
+                // Every reflected descriptor is wrapped, so a property grid sees only
+                // GlobalizedPropertyDescriptor instances.
+                properties.Add(new GlobalizedPropertyDescriptor(originalProp));
             }
-            return globalizedProperties;
+            return properties;
         }
 
         /// <summary>
